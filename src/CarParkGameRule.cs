@@ -98,6 +98,7 @@ public class CarParkGameRule : MonoBehaviour {
 		{
 			player = Instantiate(Resources.Load("Bus/" + Main.Sington().GetUserData().nowcar)) as GameObject;
 			followCamera.target = player.transform;
+			userCar = player.GetComponent<RCCCarControllerV2>();
 		}
 		Destroy(startPoint);
 
@@ -482,6 +483,7 @@ public class CarParkGameRule : MonoBehaviour {
 
 	public void OnNextLevel()
 	{
+		TimeManager.scale = 1;
 		if(Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1)==null)
 		{
 			Loading.LoadScene("Cover", "Loading");
