@@ -392,7 +392,10 @@ public class CarParkGameRule : MonoBehaviour {
 			Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars = star;
 		}
 		
-		Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1).isunlcok = true;
+		if(Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1)!=null)
+		{
+			Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1).isunlcok = true;
+		}
 		
 		uiCtrl.SetWinInfo(bonue,nowStar * levelData.exmoney,"x" + getnewstart,"x" + Main.Sington().GetNowLevelData(level).money,"x" + nowStar + "" ,"x" + levelData.exmoney);
 		Main.Sington().GetUserData().money += bonue + nowStar * levelData.exmoney;
@@ -487,6 +490,7 @@ public class CarParkGameRule : MonoBehaviour {
 		if(Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1)==null)
 		{
 			Loading.LoadScene("Cover", "Loading");
+			return;
 		}
 		Main.Sington().GetUserData().nowlevel ++;
 		Loading.LoadScene("Garage", "Loading");

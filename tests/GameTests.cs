@@ -11,10 +11,10 @@ public class GameTests {
 	static StringWriter output;
 	static GameTests() { Program.Register(); }
 
-	// a fresh device on level 1, then the scene as the example builds it, through its first frame
-	static void Start(string scene) {
+	// a fresh device on the level, then the scene as the example builds it, through its first frame
+	static void Start(string scene, int level = 1) {
 		Engine.Reset();
-		Main.Sington().GetUserData().nowlevel = 1;
+		Main.Sington().GetUserData().nowlevel = level;
 		Console.SetOut(output = new StringWriter());
 		Program.Load(scene);
 	}
@@ -25,8 +25,8 @@ public class GameTests {
 	static bool[] Shown(params string[] names) => names.Select(Shown).ToArray();
 	static void Post(string name) => NotificationCenter.DefaultCenter.PostNotification(null, name);
 
-	static CarParkGameRule Play() {
-		Start("Game");
+	static CarParkGameRule Play(int level = 1) {
+		Start("Game", level);
 		Engine.Run(3);
 		return Get<CarParkGameRule>("GameRule");
 	}
@@ -184,6 +184,15 @@ public class GameTests {
 		rule.SuccessGetAdditionRewoard(null);
 		Assert.Equal(money + 340, user.money);
 		Assert.Equal("40", Text("timeBonus"));
+		// the last level: its win screen ends, and next level goes back to the menu
+		var last = Play(3);
+		Post("MissionComplete");
+		Engine.Run(5.5f);
+		Assert.True(Shown("winOverButtons"));
+		last.OnNextLevel();
+		Engine.Run(0.1f);
+		Assert.Equal("Cover", Application.loadedLevelName);
+		Assert.Equal(3, user.nowlevel);
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// Stand-in for Game Data Editor's runtime, and the item classes it would generate from the game's schema.
+// Stand-in for Game Data Editor's runtime (items kept in memory), and the item classes it would generate from the game's schema.
 using System.Collections.Generic;
 using System.Text.Json;
 using UnityEngine;
@@ -7,7 +7,6 @@ namespace GameDataEditor {
 public class GDEData {
 	Dictionary<string, Dictionary<string, JsonElement>> items;
 	Dictionary<string, GDEItem> made = new();
-	internal Dictionary<string, object> saved = new();
 	public GDEData(string file) {
 		using var stream = typeof(GDEData).Assembly.GetManifestResourceStream(file + ".json");
 		items = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, JsonElement>>>(stream);
@@ -15,17 +14,13 @@ public class GDEData {
 	public bool TryGetCustom<T>(string key, out T item) where T : GDEItem, new() {
 		item = made.GetValueOrDefault(key) as T;
 		if (item != null || !items.TryGetValue(key, out var fields)) return item != null;
-		item = new T { key = key, runtime = this };
+		item = new T();
 		foreach (var f in typeof(T).GetFields()) if (fields.TryGetValue(f.Name, out var v)) f.SetValue(item, v.Deserialize(f.FieldType));
 		made[key] = item;
 		return true;
 	}
 }
-public class GDEItem {
-	internal string key;
-	internal GDEData runtime;
-	internal void Save(string field, object value) => runtime.saved[key + "_" + field] = value;
-}
+public class GDEItem { }
 public class GDESceneDataData : GDEItem { public string viewId; }
 public class GDEUserDataData : GDEItem { public string nowScene, nowcar; public int nowlevel, money; }
 public class GDELevelDataData : GDEItem {
@@ -33,6 +28,6 @@ public class GDELevelDataData : GDEItem {
 	public int money, exmoney, nowStars;
 	public bool isunlcok;
 	public List<Vector3> positions = new();
-	public void Set_positions() => Save("positions", new List<Vector3>(positions));
+	public void Set_positions() { }
 }
 }

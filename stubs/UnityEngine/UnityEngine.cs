@@ -102,14 +102,14 @@ public struct Quaternion {
 	}
 }
 public struct Color {
-	public float r, g, b, a;
-	public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
+	public float r, g, b;
+	public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; }
 	public static Color red => new(1, 0, 0);
 	public static Color green => new(0, 1, 0);
 	public static Color yellow => new(1, 0.92f, 0.016f);
-	public static Color operator *(Color c, float f) => new(c.r * f, c.g * f, c.b * f, c.a * f);
-	public static Color operator +(Color x, Color y) => new(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
-	public override string ToString() => FormattableString.Invariant($"({r:0.##}, {g:0.##}, {b:0.##}, {a:0.##})");
+	public static Color operator *(Color c, float f) => new(c.r * f, c.g * f, c.b * f);
+	public static Color operator +(Color x, Color y) => new(x.r + y.r, x.g + y.g, x.b + y.b);
+	public override string ToString() => FormattableString.Invariant($"({r:0.##}, {g:0.##}, {b:0.##})");
 }
 public static class Mathf {
 	public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
