@@ -106,10 +106,6 @@ public class CarParkGameRule : MonoBehaviour {
 
 		missionCount = GameObject.FindGameObjectsWithTag("MissionPoint").Length;
 
-		if(Main.Sington().GetUserData().nowlevel == 1)
-		{
-		}
-
 		isPause = true;
 		player.GetComponent<RCCCarControllerV2>().canControl = false;
 
@@ -397,7 +393,7 @@ public class CarParkGameRule : MonoBehaviour {
 			Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1).isunlcok = true;
 		}
 		
-		uiCtrl.SetWinInfo(bonue,nowStar * levelData.exmoney,"x" + getnewstart,"x" + Main.Sington().GetNowLevelData(level).money,"x" + nowStar + "" ,"x" + levelData.exmoney);
+		uiCtrl.SetWinInfo(bonue,nowStar * levelData.exmoney,"x" + getnewstart,"x" + Main.Sington().GetNowLevelData(level).money,"x" + nowStar,"x" + levelData.exmoney);
 		Main.Sington().GetUserData().money += bonue + nowStar * levelData.exmoney;
 
 
@@ -424,11 +420,11 @@ public class CarParkGameRule : MonoBehaviour {
 
 	public void SuccessGetAdditionRewoard(GameObject rewardButton){
 		if (rewardButton != null) {
-			rewardButton.gameObject.SetActive(false);
+			rewardButton.SetActive(false);
 		}
 		GetVideoRew(bonusReward);
 		
-		uiCtrl.SetWinInfo(bonue,nowStar * levelData.exmoney * 2,"x" + getnewstart,"x" + Main.Sington().GetNowLevelData(level).money,"x" + nowStar + "" ,"x" + levelData.exmoney * 2);
+		uiCtrl.SetWinInfo(bonue,nowStar * levelData.exmoney * 2,"x" + getnewstart,"x" + Main.Sington().GetNowLevelData(level).money,"x" + nowStar,"x" + levelData.exmoney * 2);
 
 		MasterAudio.PlaySound("Buy");
 	}

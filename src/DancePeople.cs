@@ -26,7 +26,7 @@ public class DancePeople : MonoBehaviour {
 			nowPoint = walkPoints.Length - 2;
 		}else
 		{
-			transform.position = new Vector3(walkPoints[0].position.x,walkPoints[0].position.y,walkPoints[0].position.z);
+			transform.position = walkPoints[0].position;
 		}
 	}
 	
