@@ -41,8 +41,8 @@ public class CarParkGameRule : MonoBehaviour {
 	
 	private GameDataEditor.GDELevelDataData levelData;
 
-	int bonue = 0;
-	int getnewstart = 0;
+	int bonus = 0;
+	int newStars = 0;
 	int bonusReward = 1000;
 	
 	public List<Vector3> carPositions = new List<Vector3>();
@@ -75,7 +75,7 @@ public class CarParkGameRule : MonoBehaviour {
 		NotificationCenter.DefaultCenter.AddObserver(this, "EatStar");
 		
 		GDESceneDataData sceneD;
-		Main.Sington().GetGameDate().TryGetCustom(Main.Sington().GetUserData().nowScene,out sceneD);
+		Main.Sington().GetGameData().TryGetCustom(Main.Sington().GetUserData().nowScene,out sceneD);
 		GameObject viewobj = Instantiate( Resources.Load("View/" + sceneD.viewId)) as GameObject;
 		viewobj.transform.SetParent(followCamera.transform,false);
 
@@ -382,8 +382,8 @@ public class CarParkGameRule : MonoBehaviour {
 		}
 		if(star > Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars)
 		{
-			getnewstart = star - Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars;
-			bonue = (star - Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars) * Main.Sington().GetNowLevelData(level).money;
+			newStars = star - Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars;
+			bonus = (star - Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars) * Main.Sington().GetNowLevelData(level).money;
 			
 			Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars = star;
 		}
@@ -393,8 +393,8 @@ public class CarParkGameRule : MonoBehaviour {
 			Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1).isunlcok = true;
 		}
 		
-		uiCtrl.SetWinInfo(bonue,nowStar * levelData.exmoney,"x" + getnewstart,"x" + Main.Sington().GetNowLevelData(level).money,"x" + nowStar,"x" + levelData.exmoney);
-		Main.Sington().GetUserData().money += bonue + nowStar * levelData.exmoney;
+		uiCtrl.SetWinInfo(bonus,nowStar * levelData.exmoney,"x" + newStars,"x" + Main.Sington().GetNowLevelData(level).money,"x" + nowStar,"x" + levelData.exmoney);
+		Main.Sington().GetUserData().money += bonus + nowStar * levelData.exmoney;
 
 
 		DOVirtual.DelayedCall(delayTime,() => {
@@ -424,7 +424,7 @@ public class CarParkGameRule : MonoBehaviour {
 		}
 		GetVideoRew(bonusReward);
 		
-		uiCtrl.SetWinInfo(bonue,nowStar * levelData.exmoney * 2,"x" + getnewstart,"x" + Main.Sington().GetNowLevelData(level).money,"x" + nowStar,"x" + levelData.exmoney * 2);
+		uiCtrl.SetWinInfo(bonus,nowStar * levelData.exmoney * 2,"x" + newStars,"x" + Main.Sington().GetNowLevelData(level).money,"x" + nowStar,"x" + levelData.exmoney * 2);
 
 		MasterAudio.PlaySound("Buy");
 	}

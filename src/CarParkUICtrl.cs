@@ -141,17 +141,17 @@ public class CarParkUICtrl : MonoBehaviour {
 	
 	void FreashTime()
 	{
-		int fen = (int)(gameRule.time / 60);
-		int miao = (int)(gameRule.time - fen * 60);
+		int minutes = (int)(gameRule.time / 60);
+		int seconds = (int)(gameRule.time - minutes * 60);
 		
 		
-		gameTimeText.text = fen.ToString("00") + ":" + miao.ToString("00");
+		gameTimeText.text = minutes.ToString("00") + ":" + seconds.ToString("00");
 	}
 	
 	public void FreashNeedTime(float value)
 	{
-		int fen = (int)(value / 60);
-		int miao = (int)(value - fen * 60);
-		needTimeText.text = fen.ToString("00") + ":" + miao.ToString("00");
+		int minutes = (int)(value / 60);
+		int seconds = (int)(value - minutes * 60);
+		needTimeText.text = minutes.ToString("00") + ":" + seconds.ToString("00");
 	}
 }

@@ -14,7 +14,7 @@ public class Main {
 		return single;
 	}
 
-	public GDEData GetGameDate()
+	public GDEData GetGameData()
 	{
 		return gameData;
 	}
