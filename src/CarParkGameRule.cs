@@ -75,18 +75,18 @@ public class CarParkGameRule : MonoBehaviour {
 		NotificationCenter.DefaultCenter.AddObserver(this, "EatStar");
 		
 		GDESceneDataData sceneD;
-		Main.Sington().GetGameData().TryGetCustom(Main.Sington().GetUserData().nowScene,out sceneD);
+		Main.Singleton().GetGameData().TryGetCustom(Main.Singleton().GetUserData().nowScene,out sceneD);
 		GameObject viewobj = Instantiate( Resources.Load("View/" + sceneD.viewId)) as GameObject;
 		viewobj.transform.SetParent(followCamera.transform,false);
 
 		Invoke("PlayMusic",0.1f);
 
-		levelData = Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel);
+		levelData = Main.Singleton().GetNowLevelData(Main.Singleton().GetUserData().nowlevel);
 		uiCtrl.FreashNeedTime(levelData.g3st);
 
 		if(EditorLevel==false)
 		{
-			Instantiate(Resources.Load("Level/Level" + Main.Sington().GetUserData().nowlevel));
+			Instantiate(Resources.Load("Level/Level" + Main.Singleton().GetUserData().nowlevel));
 			time = levelData.Time;
 		}else
 		{
@@ -96,7 +96,7 @@ public class CarParkGameRule : MonoBehaviour {
 		GameObject startPoint = GameObject.Find("CarStartPoint");
 		if(player == null)
 		{
-			player = Instantiate(Resources.Load("Bus/" + Main.Sington().GetUserData().nowcar)) as GameObject;
+			player = Instantiate(Resources.Load("Bus/" + Main.Singleton().GetUserData().nowcar)) as GameObject;
 			followCamera.target = player.transform;
 			userCar = player.GetComponent<RCCCarControllerV2>();
 		}
@@ -202,7 +202,7 @@ public class CarParkGameRule : MonoBehaviour {
 
 	void ShowAD()
 	{
-		if(Main.Sington().GetUserData().nowlevel == 1)
+		if(Main.Singleton().GetUserData().nowlevel == 1)
 		{
 			ZallalinSDK.Instance().change_priority(3);
 		}
@@ -298,7 +298,7 @@ public class CarParkGameRule : MonoBehaviour {
 		nowGoods ++;
 		uiCtrl.FreashGoodData(nowGoods + "/" + totalGood);
 		
-		if(Main.Sington().GetUserData().nowlevel == 1)
+		if(Main.Singleton().GetUserData().nowlevel == 1)
 		{
 			Invoke("ShowTip2",1F);
 		}
@@ -338,7 +338,7 @@ public class CarParkGameRule : MonoBehaviour {
 		{
 			return;
 		}
-		level = Main.Sington().GetUserData().nowlevel;
+		level = Main.Singleton().GetUserData().nowlevel;
 		TimeManager.scale = 0;
 		isGameOver = true;
 		uiCtrl.OpenWin();
@@ -354,22 +354,22 @@ public class CarParkGameRule : MonoBehaviour {
 		float delayTime = 1;
 		
 		
-		Debug.Log(Main.Sington().GetNowLevelData(level).g3st);
+		Debug.Log(Main.Singleton().GetNowLevelData(level).g3st);
 		Debug.Log(level);
 		
-		if(time > Main.Sington().GetNowLevelData(level).g3st)
+		if(time > Main.Singleton().GetNowLevelData(level).g3st)
 		{
 			delayTime += 0.3F;
 			star ++;
 		}
 		
-		if(time > Main.Sington().GetNowLevelData(level).g2st)
+		if(time > Main.Singleton().GetNowLevelData(level).g2st)
 		{
 			delayTime += 0.3F;
 			star ++;
 		}
 		
-		if(time > Main.Sington().GetNowLevelData(level).g1st)
+		if(time > Main.Singleton().GetNowLevelData(level).g1st)
 		{
 			delayTime += 0.3F;
 			star ++;
@@ -380,21 +380,21 @@ public class CarParkGameRule : MonoBehaviour {
 			UITween.ShowTween("Star" + (i+1) );
 			MasterAudio.PlaySound("level_star" + (i+1),1F,1F,1F + 0.5f * i);
 		}
-		if(star > Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars)
+		if(star > Main.Singleton().GetNowLevelData(Main.Singleton().GetUserData().nowlevel).nowStars)
 		{
-			newStars = star - Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars;
-			bonus = (star - Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars) * Main.Sington().GetNowLevelData(level).money;
+			newStars = star - Main.Singleton().GetNowLevelData(Main.Singleton().GetUserData().nowlevel).nowStars;
+			bonus = (star - Main.Singleton().GetNowLevelData(Main.Singleton().GetUserData().nowlevel).nowStars) * Main.Singleton().GetNowLevelData(level).money;
 			
-			Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars = star;
+			Main.Singleton().GetNowLevelData(Main.Singleton().GetUserData().nowlevel).nowStars = star;
 		}
 		
-		if(Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1)!=null)
+		if(Main.Singleton().GetNowLevelData(Main.Singleton().GetUserData().nowlevel + 1)!=null)
 		{
-			Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1).isunlcok = true;
+			Main.Singleton().GetNowLevelData(Main.Singleton().GetUserData().nowlevel + 1).isunlcok = true;
 		}
 		
-		uiCtrl.SetWinInfo(bonus,nowStar * levelData.exmoney,"x" + newStars,"x" + Main.Sington().GetNowLevelData(level).money,"x" + nowStar,"x" + levelData.exmoney);
-		Main.Sington().GetUserData().money += bonus + nowStar * levelData.exmoney;
+		uiCtrl.SetWinInfo(bonus,nowStar * levelData.exmoney,"x" + newStars,"x" + Main.Singleton().GetNowLevelData(level).money,"x" + nowStar,"x" + levelData.exmoney);
+		Main.Singleton().GetUserData().money += bonus + nowStar * levelData.exmoney;
 
 
 		DOVirtual.DelayedCall(delayTime,() => {
@@ -424,13 +424,13 @@ public class CarParkGameRule : MonoBehaviour {
 		}
 		GetVideoRew(bonusReward);
 		
-		uiCtrl.SetWinInfo(bonus,nowStar * levelData.exmoney * 2,"x" + newStars,"x" + Main.Sington().GetNowLevelData(level).money,"x" + nowStar,"x" + levelData.exmoney * 2);
+		uiCtrl.SetWinInfo(bonus,nowStar * levelData.exmoney * 2,"x" + newStars,"x" + Main.Singleton().GetNowLevelData(level).money,"x" + nowStar,"x" + levelData.exmoney * 2);
 
 		MasterAudio.PlaySound("Buy");
 	}
 
 	public void GetVideoRew(int count){
-		Main.Sington().GetUserData().money +=  count;
+		Main.Singleton().GetUserData().money +=  count;
 		
 		MasterAudio.PlaySound("Buy");
 	}
@@ -483,12 +483,12 @@ public class CarParkGameRule : MonoBehaviour {
 	public void OnNextLevel()
 	{
 		TimeManager.scale = 1;
-		if(Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1)==null)
+		if(Main.Singleton().GetNowLevelData(Main.Singleton().GetUserData().nowlevel + 1)==null)
 		{
 			Loading.LoadScene("Cover", "Loading");
 			return;
 		}
-		Main.Sington().GetUserData().nowlevel ++;
+		Main.Singleton().GetUserData().nowlevel ++;
 		Loading.LoadScene("Garage", "Loading");
 	}
 	

@@ -16,13 +16,13 @@ public class Coins : MonoBehaviour {
 
 	void OnEnable()
 	{
-		nowMoney = Main.Sington().GetUserData().money;
+		nowMoney = Main.Singleton().GetUserData().money;
 		text.text = "" + nowMoney;
 	}
 	
 	void FreashCoins()
 	{
-		int nowValue = Main.Sington().GetUserData().money;
+		int nowValue = Main.Singleton().GetUserData().money;
 
 		if(nowValue == nowMoney)
 		{

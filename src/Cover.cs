@@ -10,7 +10,7 @@ public class Cover : MonoBehaviour {
 	bool isSettingOpen;
 	// Use this for initialization
 	void Start () {
-		Main.Sington();
+		Main.Singleton();
 		UITween.ShowTween("Cover");
 
 		if(PersistentAudioSettings.MixerVolume == 0)

@@ -4,7 +4,7 @@ public class Main {
 	static Main single;
 	GDEData gameData;
 
-	public static Main Sington()
+	public static Main Singleton()
 	{
 		if(single == null)
 		{

@@ -14,7 +14,7 @@ public class GameTests {
 	// a fresh device on the level, then the scene as the example builds it, through its first frame
 	static void Start(string scene, int level = 1) {
 		Engine.Reset();
-		Main.Sington().GetUserData().nowlevel = level;
+		Main.Singleton().GetUserData().nowlevel = level;
 		Console.SetOut(output = new StringWriter());
 		Program.Load(scene);
 	}
@@ -70,7 +70,7 @@ public class GameTests {
 	[Fact]
 	public void CoinsCountUpToNewMoneyAndOpenShop() {
 		Start("Cover");
-		var user = Main.Sington().GetUserData();
+		var user = Main.Singleton().GetUserData();
 		int money = user.money;
 		Assert.Equal("" + money, Text("CoinsText"));
 		user.money += 100;
@@ -163,10 +163,10 @@ public class GameTests {
 
 	[Fact]
 	public void LevelCompleteCancelsGameFailPaysStarsAndUnlocksNextLevel() {
-		var level = Main.Sington().GetNowLevelData(1);
+		var level = Main.Singleton().GetNowLevelData(1);
 		level.nowStars = 0;
-		Main.Sington().GetNowLevelData(2).isunlcok = false;
-		var user = Main.Sington().GetUserData();
+		Main.Singleton().GetNowLevelData(2).isunlcok = false;
+		var user = Main.Singleton().GetUserData();
 		var rule = Play();
 		int money = user.money;
 		Post("EatStar");
@@ -180,7 +180,7 @@ public class GameTests {
 		Assert.Equal(new[] { "300", "20", "320" }, new[] { Text("starBonue"), Text("timeBonus"), Text("totalBonus") });
 		Assert.Equal(money + 320, user.money);
 		Assert.Equal(3, level.nowStars);
-		Assert.True(Main.Sington().GetNowLevelData(2).isunlcok);
+		Assert.True(Main.Singleton().GetNowLevelData(2).isunlcok);
 		rule.SuccessGetAdditionRewoard(null);
 		Assert.Equal(money + 340, user.money);
 		Assert.Equal("40", Text("timeBonus"));
@@ -224,7 +224,7 @@ public class GameTests {
 			Engine.Run(0.1f);
 			Assert.Equal(scene, Application.loadedLevelName);
 		}
-		Assert.Equal(2, Main.Sington().GetUserData().nowlevel);
+		Assert.Equal(2, Main.Singleton().GetUserData().nowlevel);
 	}
 
 	[Fact]
@@ -275,7 +275,7 @@ public class GameTests {
 
 	[Fact]
 	public void StarsCountOnlyTimeAboveEachThresholdAndReplayPaysOnlyNewStars() {
-		var level = Main.Sington().GetNowLevelData(1);
+		var level = Main.Singleton().GetNowLevelData(1);
 		level.nowStars = 0;
 		foreach (var (left, stars, bonus) in new[] { (90f, 2, "200"), (60f, 1, "0"), (30f, 0, "0") }) {
 			Play().time = left;
